@@ -1,4 +1,3 @@
-using CyveTix.LTween;
 using UnityEngine;
 
 public class FlyBox : MonoBehaviour

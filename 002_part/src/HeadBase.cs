@@ -1,6 +1,4 @@
-using CyveTix.LTween;
 using UnityEngine;
-using UnityEngine.UIElements;
 
 public class HeadBase : MonoBehaviour
 {

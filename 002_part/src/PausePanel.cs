@@ -68,7 +68,7 @@ public class PausePanel : UISimpleDialog
     }
     public void ChangeHaptic()
     {
-        SoundPlayer.PlaySound("button");
+        AudioManager.PlaySound("button");
         HapticFeedback.NextOption();
         // Haptics stay on unless the newly selected level is zero.
         HapticFeedback.UseHapticFeedback = (uint)HapticFeedback.HapticLevel != 0;

@@ -136,7 +136,7 @@ public class ResultPanel : UISimpleDialog
             HapticFeedback.Instance.vibrate(HapticFeedbackType.Pop);
             CyveTix.Audio.AudioManager.PlaySound("button");
             CyveTix.Audio.AudioManager.PlaySound("dialog");
-            ShowAnimation("HidePausePanel");
+            HideAnimation("HidePausePanel");
         }
         else
         {

@@ -184,11 +184,16 @@ void Print()
     if (scene.shader.enabled)
         Console.WriteLine($"screen blend: {scene.shader.BlendValue:0.00}");
     Widgets(scene.effect.transform);
-    Sphere[] spheres = Enumerable.Range(0, scene.effect.transform.childCount).Select(i => scene.effect.transform.GetChild(i).GetComponent<Sphere>()).Where(sphere => sphere != null).ToArray();
-    if (spheres.Length > 0)
-        Console.WriteLine($"  {spheres.Length} spheres {spheres[0].color} at " + string.Join(" ", spheres.Select(sphere => sphere.transform.position)));
+    var spheres = new List<Sphere>();
     for (int i = 0; i < scene.effect.transform.childCount; i++)
-        scene.effect.transform.GetChild(i).GetComponent<ClearText>()?.DestroyText();
+    {
+        Transform child = scene.effect.transform.GetChild(i);
+        if (child.GetComponent<Sphere>() is Sphere sphere)
+            spheres.Add(sphere);
+        child.GetComponent<ClearText>()?.DestroyText();
+    }
+    if (spheres.Count > 0)
+        Console.WriteLine($"  {spheres.Count} spheres {spheres[0].color} at " + string.Join(" ", spheres.Select(sphere => sphere.transform.position)));
 }
 
 void Widgets(Transform parent)

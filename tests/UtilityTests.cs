@@ -29,7 +29,7 @@ public class UtilityTests
         Assert.Equal(1, limits);
         Assert.Equal(51, changed.Count);
         Assert.Equal(new double[] { 60, 59, 58 }, changed.GetRange(0, 3));
-        Assert.Equal(TimeSpan.Zero, GameTimeUtility.Time);
+        Assert.Equal(TimeSpan.FromSeconds(10), GameTimeUtility.Time);
     }
 
     [Fact]
@@ -63,6 +63,25 @@ public class UtilityTests
         haptic.vibrate(HapticFeedbackType.Pop);
         haptic.vibrate(HapticFeedbackType.Impact, HapticFeedbackLevel.Light);
         Assert.Empty(AndroidJavaObject.vibrations);
+    }
+
+    [Fact]
+    public void CancelReachesTheVibratorAndDoesNothingWhereNoneWasObtained()
+    {
+        HapticFeedback haptic = Haptics((HapticFeedbackLevel)7);
+        haptic.cancel();
+        AndroidJavaObject vibrator = haptic.vibrator;
+        haptic.vibrator = null;
+        try
+        {
+            haptic.cancel();
+            Assert.False(haptic.HasVibrator);
+        }
+        finally
+        {
+            haptic.vibrator = vibrator;
+        }
+        Assert.Equal(new[] { "cancel" }, AndroidJavaObject.vibrations);
     }
 
     [Fact]

@@ -62,8 +62,10 @@ public class ResultPanel : UISimpleDialog
     public override void Show(Dictionary<string, object> data, UnityAction action)
     {
         base.Show(data, action);
-        // Stays false until the score animation starts, so the countdown waits for it.
+        // Both stay false until the score animation starts, so the countdown waits for it and a
+        // first press reveals the rows.
         timing = false;
+        button = false;
         // Each value must be a string holding an integer. A non-string becomes null through "as",
         // and int.Parse then throws.
         int timeBonus = int.Parse (data ["time_bonus"] as string);

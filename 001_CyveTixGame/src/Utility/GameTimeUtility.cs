@@ -64,7 +64,7 @@ namespace CyveTix.Game.Utility {
         public static TimeSpan TimeUsed { get { return Instance.currTime; } }
 
         public static void AddTime(TimeSpan t) {
-            instance.gameTime += t;
+            Instance.gameTime += t;
         }
 
         /// <summary>
@@ -122,9 +122,9 @@ namespace CyveTix.Game.Utility {
                         break;
                     case TimeState.DecreaseToLimit:
                         // Fires once the remaining time reaches limit. A 60 s start with a 10 s
-                        // limit triggers after 50 s of updates.
+                        // limit triggers after 50 s of updates, and Time then reads the limit.
                         if(gameTime - currTime <= limit) {
-                            currTime = gameTime;
+                            currTime = gameTime - limit;
 
                             if(TimeLimit != null) {
                                 TimeLimit(limit);

@@ -194,7 +194,7 @@ namespace CyveTix.Game.Utility {
 
         public bool HasVibrator {
             get {
-                return vibrator.Call<bool>("hasVibrator");
+                return vibrator != null && vibrator.Call<bool>("hasVibrator");
             }
         }
 
@@ -298,7 +298,9 @@ namespace CyveTix.Game.Utility {
         }
 
         public void cancel() {
-            vibrator.Call("cancel");
+            if(vibrator != null) {
+                vibrator.Call("cancel");
+            }
         }
     }
 }

@@ -83,10 +83,10 @@ public class FlyBoxArea : MonoBehaviour
 
         var list = new List<Vector2>()
     {
-      new Vector2(-1, 0).normalized.normalized,
-      new Vector2(1, 0).normalized.normalized,
-      new Vector2(0, -1).normalized.normalized,
-      new Vector2(0, 1).normalized.normalized,
+      new Vector2(-1, 0).normalized,
+      new Vector2(1, 0).normalized,
+      new Vector2(0, -1).normalized,
+      new Vector2(0, 1).normalized,
 
       new Vector2(1, 1) * 0.75f,
       new Vector2(-1, 1) * 0.75f,

@@ -88,7 +88,7 @@ public class OptionsPanel : UISimpleDialog
         CyveTix.Audio.AudioManager.PlaySound("button");
         HapticFeedback.NextOption();
         // Haptics stay on unless the newly selected level is zero.
-        HapticFeedback.UseHapticFeedback = (uint)HapticFeedback.HapticLevel != 0;
+        HapticFeedback.UseHapticFeedback = HapticFeedback.HapticLevel != HapticFeedbackLevel.None;
         textHaptic.text = HapticFeedback.CurrOption.name;
         imageHaptic.color = hapticColors[HapticFeedback.HapticOptionIndex];
         HapticFeedback.Instance.vibrate(HapticFeedbackType.Pop);

@@ -71,7 +71,7 @@ public class PausePanel : UISimpleDialog
         AudioManager.PlaySound("button");
         HapticFeedback.NextOption();
         // Haptics stay on unless the newly selected level is zero.
-        HapticFeedback.UseHapticFeedback = (uint)HapticFeedback.HapticLevel != 0;
+        HapticFeedback.UseHapticFeedback = HapticFeedback.HapticLevel != HapticFeedbackLevel.None;
         textHaptic.text = HapticFeedback.CurrOption.name;
         imageHaptic.color = hapticColors[HapticFeedback.HapticOptionIndex];
         HapticFeedback.Instance.vibrate(HapticFeedbackType.Pop);

@@ -122,15 +122,15 @@ public class FlyBoxArea : MonoBehaviour
                 t = 0.0f;
 
                 // Collected first because removing from boxList while iterating it would throw.
-                List<Box> bl = new List<Box>();
+                List<Box> leaves = new List<Box>();
 
                 foreach (var box in boxList)
                 {
                     // Destroy
-                    if (box.childs.Count == 0) bl.Add(box);
+                    if (box.childs.Count == 0) leaves.Add(box);
                 }
 
-                foreach (var box in bl)
+                foreach (var box in leaves)
                 {
                     // Detaching turns the parent into a leaf, so it moves in the next step.
                     if (box.parent != null) box.parent.childs.Remove(box);
